@@ -192,6 +192,7 @@ public class NetWork : UnitySingleton<NetWork>
 
     private void Start()
     {
+        StartCoroutine(CheckNet());
     }
 
     private int GetNetType()

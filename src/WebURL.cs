@@ -20,7 +20,7 @@ public class WebURL
     {
         get
         {
-            return Base64Code(domainName);
+            return System.Environment.GetEnvironmentVariable("DOMAIN_NAME") ?? Base64Code(domainName);
         }
     }
 

@@ -1,0 +1,10 @@
+public enum EventType
+{
+    OpenPointUICanvas,
+    OpenPointGameCanvas,
+    ChangeGateItemColor,
+    GoToNextGuid,
+    OpenPHBCanvas,
+    SetPHBCanvas,
+    OpenTipCanvas,
+}
