@@ -10,9 +10,17 @@ using UnityEngine.UI;
 public static class PointGameScene
 {
     public const string GatePages = "PointGameUI/MainPanel/SV_GateSelected/Viewport/Content";
-    private const float PageWidth = 550f;
     private const string Help = "commands: click PATH, gate N, drag DX, send EVENT, net on|off, wait S, show [PATH]";
     private static readonly string[] Roots = { "PointGameUI", "TipCanvas", "NetErrorCanvas", "AudioMgr" };
+
+    // The game's canvases that are not in this code (gate, leaderboard, guide): what is sent to them is printed
+    static PointGameScene()
+    {
+        EventCenter.AddListener<int>(EventType.OpenPointGameCanvas, gate => Debug.Log("OpenPointGameCanvas " + gate));
+        EventCenter.AddListener(EventType.OpenPHBCanvas, () => Debug.Log("OpenPHBCanvas"));
+        EventCenter.AddListener<int, int>(EventType.SetPHBCanvas, (type, rank) => Debug.Log("SetPHBCanvas " + type + " " + rank));
+        EventCenter.AddListener(EventType.GoToNextGuid, () => Debug.Log("GoToNextGuid"));
+    }
 
     public static void Main()
     {
@@ -52,7 +60,7 @@ public static class PointGameScene
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine(e.Message);
+                    Debug.LogError(e.Message);
                 }
             }
             Thread.Sleep(line.StartsWith("wait ") ? (int)(float.Parse(line.Substring(5), CultureInfo.InvariantCulture) * 1000) : 500);
@@ -121,7 +129,6 @@ public static class PointGameScene
             }
         }
 
-        new GameObject("OtherCanvases").AddComponent<OtherCanvases>();
     }
 
     private static GameObject Add(GameObject root, string path)
@@ -156,7 +163,7 @@ public static class PointGameScene
                 break;
             case "drag":
                 Transform pages = GameObject.Find(GatePages).transform;
-                float x = Math.Clamp(pages.localPosition.x + float.Parse(arg, CultureInfo.InvariantCulture), -(pages.childCount - 1) * PageWidth, 0f);
+                float x = Math.Clamp(pages.localPosition.x + float.Parse(arg, CultureInfo.InvariantCulture), -(pages.childCount - 1) * 550f, 0f);
                 pages.localPosition = new Vector3(x, pages.localPosition.y, pages.localPosition.z);
                 Input.mouseUp = true;
                 break;
@@ -197,7 +204,7 @@ public static class PointGameScene
         }
     }
 
-    // A line per active object: its path, its text, colour and size, whether its button can be pressed
+    // A line per active object: its path, text, colour and size, whether its button can be pressed
     private static void Show(Transform target, string path)
     {
         if (!target.gameObject.activeSelf)
@@ -211,8 +218,7 @@ public static class PointGameScene
             + (text == null ? "" : " \"" + text.text + "\" " + Format(text.color))
             + (image == null ? "" : " " + Format(image.color))
             + (button == null ? "" : button.interactable ? " [press]" : " [locked]")
-            + (target.localScale.x == 1f ? "" : " scale " + target.localScale.x)
-            + (target.localPosition.x == 0f ? "" : " x " + target.localPosition.x));
+            + (target.localScale.x == 1f ? "" : " scale " + target.localScale.x));
         for (int i = 0; i < target.childCount; i++)
         {
             Show(target.GetChild(i), path + "/" + target.GetChild(i).gameObject.name);
@@ -220,31 +226,4 @@ public static class PointGameScene
     }
 
     private static string Format(Color color) => FormattableString.Invariant($"RGBA({color.r:0.##}, {color.g:0.##}, {color.b:0.##}, {color.a:0.##})");
-}
-
-/// <summary>
-/// The game's canvases that are not in this code (gate, leaderboard, guide): prints what is sent to them
-/// </summary>
-public class OtherCanvases : MonoBehaviour
-{
-    private readonly CallBack<int> openPointGameCanvas = gate => Debug.Log("OpenPointGameCanvas " + gate);
-    private readonly CallBack openPHBCanvas = () => Debug.Log("OpenPHBCanvas");
-    private readonly CallBack<int, int> setPHBCanvas = (type, rank) => Debug.Log("SetPHBCanvas " + type + " " + rank);
-    private readonly CallBack goToNextGuid = () => Debug.Log("GoToNextGuid");
-
-    private void Awake()
-    {
-        EventCenter.AddListener(EventType.OpenPointGameCanvas, openPointGameCanvas);
-        EventCenter.AddListener(EventType.OpenPHBCanvas, openPHBCanvas);
-        EventCenter.AddListener(EventType.SetPHBCanvas, setPHBCanvas);
-        EventCenter.AddListener(EventType.GoToNextGuid, goToNextGuid);
-    }
-
-    private void OnDestroy()
-    {
-        EventCenter.RemoveListener(EventType.OpenPointGameCanvas, openPointGameCanvas);
-        EventCenter.RemoveListener(EventType.OpenPHBCanvas, openPHBCanvas);
-        EventCenter.RemoveListener(EventType.SetPHBCanvas, setPHBCanvas);
-        EventCenter.RemoveListener(EventType.GoToNextGuid, goToNextGuid);
-    }
 }

@@ -12,11 +12,25 @@ using Xunit;
 // The scene as the example builds it, the server stand-in on a free port, and the output that both print
 public abstract class SceneTest : IDisposable
 {
-    protected const string Panel = "PointGameUI/MainPanel/";
+    protected const string MainPanel = "PointGameUI/MainPanel";
+    protected const string Panel = MainPanel + "/";
     protected static readonly string Www = Path.Combine(AppContext.BaseDirectory, "www");
-    protected static readonly string Domain = StartServer();
+    protected static readonly string Domain;
     private readonly TextWriter console = Console.Out;
     protected readonly StringWriter output = new StringWriter();
+
+    // Before WebURL is first read: the server's address stands in for the hidden domain
+    static SceneTest()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        HttpListener listener = Server.Listen(port);
+        new Thread(() => Server.Serve(listener, Www)) { IsBackground = true }.Start();
+        Domain = "http://127.0.0.1:" + port + "/";
+        Environment.SetEnvironmentVariable("DOMAIN_NAME", Domain);
+    }
 
     protected SceneTest()
     {
@@ -28,17 +42,7 @@ public abstract class SceneTest : IDisposable
 
     public void Dispose() => Console.SetOut(console);
 
-    private static string StartServer()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        HttpListener listener = Server.Listen(port);
-        new Thread(() => Server.Serve(listener, Www)) { IsBackground = true }.Start();
-        Environment.SetEnvironmentVariable("DOMAIN_NAME", "http://127.0.0.1:" + port + "/");
-        return "http://127.0.0.1:" + port + "/";
-    }
+    protected static string Reply(string path) => File.ReadAllText(Www + "/" + path);
 
     protected void StartScene()
     {
@@ -54,16 +58,18 @@ public abstract class SceneTest : IDisposable
         }
     }
 
-    // Frames in real time until the output holds the text
-    protected void WaitFor(string text)
+    // Frames in real time until it is done
+    protected static void WaitUntil(Func<bool> done)
     {
-        for (int i = 0; i < 500 && !output.ToString().Contains(text); i++)
+        for (int i = 0; i < 500 && !done(); i++)
         {
             Host.Frame(1f / 60f);
             Thread.Sleep(10);
         }
-        Assert.Contains(text, output.ToString());
+        Assert.True(done());
     }
+
+    protected void WaitFor(string text) => WaitUntil(() => output.ToString().Contains(text));
 
     protected static GameObject Find(string path) => GameObject.Find(path);
 

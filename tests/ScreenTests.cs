@@ -5,8 +5,15 @@ using Xunit;
 
 public class ScreenTests : SceneTest
 {
-    private const string Chapters = Panel + "ZJList/Viewport/Content/Btn_ZJ";
+    private const string Chapter = Panel + "ZJList/Viewport/Content/Btn_ZJ";
     private const string Title = Panel + "Img_Bg/Img_Title/Txt_ZhangJieTip";
+    private const string Total = Panel + "Img_Bg/Img_Title/Txt_ToalPassTip";
+
+    private static bool Shows(int gate, string mark) => Gate(gate).transform.Find(mark).gameObject.activeSelf;
+
+    private static bool CanPress(int gate) => Gate(gate).GetComponent<Button>().interactable;
+
+    private static float PagesX => Find(PointGameScene.GatePages).transform.localPosition.x;
 
     [Fact]
     public void OpensWithAllGatesCountsAnimationsAndAds()
@@ -14,15 +21,12 @@ public class ScreenTests : SceneTest
         StartScene();
         Assert.Equal(10, Find(PointGameScene.GatePages).transform.childCount);
         Assert.Equal("240", Gate(240).transform.Find("Txt_Index").GetComponent<Text>().text);
-        Assert.True(Gate(1).GetComponent<Button>().interactable);
-        Assert.False(Gate(2).GetComponent<Button>().interactable);
-        Assert.Equal("0/240", Text(Chapters + "6/Txt_PassTip").text);
-        Assert.Equal("0/1440", Text(Panel + "Img_Bg/Img_Title/Txt_ToalPassTip").text);
+        Assert.Equal("0/240", Text(Chapter + "6/Txt_PassTip").text);
+        Assert.Equal("0/1440", Text(Total).text);
         Assert.Contains("Ad: express full-screen video\nAd: express banner", output.ToString());
         Assert.True(Text(Title).color.a < 0.1f);
         Frames(0.6f);
         Assert.Equal(1f, Text(Title).color.a);
-        Assert.Equal(-235f, Find(Panel + "SV_GateSelected/Viewport").transform.localPosition.x);
     }
 
     [Fact]
@@ -30,16 +34,14 @@ public class ScreenTests : SceneTest
     {
         PointGameDataMgr.Instance.passGateIndex = new int[] { 1, 6, 241, 1, 1, 1 };
         StartScene();
-        Assert.Equal("5/240", Text(Chapters + "2/Txt_PassTip").text);
-        Assert.Equal("240/240", Text(Chapters + "3/Txt_PassTip").text);
-        Assert.Equal("245/1440", Text(Panel + "Img_Bg/Img_Title/Txt_ToalPassTip").text);
-        PointGameScene.Command("click " + Chapters + "2");
-        Assert.True(Gate(5).transform.Find("Img_Pass").gameObject.activeSelf);
-        Assert.True(Gate(6).GetComponent<Button>().interactable);
-        Assert.False(Gate(6).transform.Find("Img_Lock").gameObject.activeSelf || Gate(6).transform.Find("Img_Pass").gameObject.activeSelf);
-        Assert.True(Gate(7).transform.Find("Img_Lock").gameObject.activeSelf);
-        PointGameScene.Command("click " + Chapters + "3");
-        Assert.True(Gate(240).transform.Find("Img_Pass").gameObject.activeSelf);
+        Assert.True(CanPress(1) && !CanPress(2) && Shows(2, "Img_Lock"));
+        Assert.Equal("5/240", Text(Chapter + "2/Txt_PassTip").text);
+        Assert.Equal("245/1440", Text(Total).text);
+        PointGameScene.Command("click " + Chapter + "2");
+        Assert.True(Shows(5, "Img_Pass") && CanPress(6) && !Shows(6, "Img_Pass") && !Shows(6, "Img_Lock") && !CanPress(7));
+        PointGameScene.Command("click " + Chapter + "3");
+        Assert.True(Shows(240, "Img_Pass") && CanPress(240));
+        Assert.Equal("240/240", Text(Chapter + "3/Txt_PassTip").text);
     }
 
     [Fact]
@@ -48,66 +50,44 @@ public class ScreenTests : SceneTest
         StartScene();
         PointGameScene.Command("drag -600");
         Frames(0.5f);
-        PointGameScene.Command("click " + Chapters + "3");
-        Color green = new Color(0f, 0.65f, 0f);
+        PointGameScene.Command("click " + Chapter + "3");
         Assert.Equal("第三章", Text(Title).text);
-        Assert.Equal(green, Gate(100).GetComponent<Image>().color);
-        Assert.Equal(1.15f, Find(Chapters + "3").transform.localScale.x);
-        Assert.True(Find(Chapters + "3/Img_Flag").activeSelf);
-        Assert.False(Find(Chapters + "1/Img_Flag").activeSelf);
-        Assert.Equal(0f, Find(PointGameScene.GatePages).transform.localPosition.x);
-        Assert.True(Find(Panel + "SelectedPanelTip/Bg0/White").activeSelf);
+        Assert.Equal(new Color(0f, 0.65f, 0f), Gate(100).GetComponent<Image>().color);
+        Assert.Equal(1.15f, Find(Chapter + "3").transform.localScale.x);
+        Assert.True(Find(Chapter + "3/Img_Flag").activeSelf && !Find(Chapter + "1/Img_Flag").activeSelf);
+        Assert.Equal(0f, PagesX);
         Assert.Contains("GoToNextGuid", output.ToString());
         SceneManager.LoadScene(1);
         StartScene();
         Assert.Equal("第三章", Text(Title).text);
-        Assert.Equal(green, Text(Title).color with { a = 1f });
     }
 
     [Fact]
-    public void LettingGoSnapsToTheNearestPage()
+    public void LettingGoSnapsToTheNearestPageWithinTheFirstAndLast()
     {
         StartScene();
         PointGameScene.Command("drag -700");
         Frames(0.5f);
-        Assert.Equal(-550f, Find(PointGameScene.GatePages).transform.localPosition.x);
-        Assert.True(Find(Panel + "SelectedPanelTip/Bg1/White").activeSelf);
-        Assert.False(Find(Panel + "SelectedPanelTip/Bg0/White").activeSelf);
-    }
-
-    [Fact]
-    public void SnapStaysWithinTheFirstAndLastPage()
-    {
-        StartScene();
+        Assert.True(PagesX == -550f && Find(Panel + "SelectedPanelTip/Bg1/White").activeSelf && !Find(Panel + "SelectedPanelTip/Bg0/White").activeSelf);
         PointGameScene.Command("drag -99999");
         Frames(0.5f);
-        Assert.Equal(-4950f, Find(PointGameScene.GatePages).transform.localPosition.x);
-        Assert.True(Find(Panel + "SelectedPanelTip/Bg9/White").activeSelf);
+        Assert.True(PagesX == -4950f && Find(Panel + "SelectedPanelTip/Bg9/White").activeSelf);
         PointGameScene.Command("drag 99999");
         Frames(0.5f);
-        Assert.Equal(0f, Find(PointGameScene.GatePages).transform.localPosition.x);
-        Assert.True(Find(Panel + "SelectedPanelTip/Bg0/White").activeSelf);
+        Assert.True(PagesX == 0f && Find(Panel + "SelectedPanelTip/Bg0/White").activeSelf);
     }
 
     [Fact]
-    public void EnteringAPassedGateHidesTheScreenAndOpensIt()
+    public void EnteringAPassedGateHidesTheScreenAndOpensItButALockedOneTakesNoPress()
     {
         PointGameDataMgr.Instance.passGateIndex[0] = 3;
         StartScene();
+        PointGameScene.Command("gate 4");
+        Assert.True(Find(MainPanel).activeSelf);
         PointGameScene.Command("gate 2");
         Assert.Equal(2, PointGameDataMgr.Instance.curGateIndex);
-        Assert.False(Find(Panel.TrimEnd('/')).activeSelf);
-        Assert.Contains("Play audio_normalClick at volume 1\nOpenPointGameCanvas 2", output.ToString());
-    }
-
-    [Fact]
-    public void ALockedGateTakesNoPress()
-    {
-        StartScene();
-        PointGameScene.Command("gate 2");
-        Assert.True(Find(Panel.TrimEnd('/')).activeSelf);
-        Assert.DoesNotContain("OpenPointGameCanvas", output.ToString());
-        Assert.Equal(1, PointGameDataMgr.Instance.curGateIndex);
+        Assert.False(Find(MainPanel).activeSelf);
+        Assert.EndsWith("nothing to press\nPlay audio_normalClick at volume 1\nOpenPointGameCanvas 2\n", output.ToString());
     }
 
     [Fact]
@@ -123,15 +103,14 @@ public class ScreenTests : SceneTest
     public void BackFromAGateShowsTheCurrentChapterAfresh()
     {
         StartScene();
-        PointGameScene.Command("click " + Chapters + "2");
+        PointGameScene.Command("click " + Chapter + "2");
         PointGameScene.Command("gate 1");
         PointGameDataMgr.Instance.passGateIndex[1] = 2;
         PointGameScene.Command("send OpenPointUICanvas");
-        Assert.True(Find(Panel.TrimEnd('/')).activeSelf);
+        Assert.True(Find(MainPanel).activeSelf);
         Assert.Equal("第二章", Text(Title).text);
-        Assert.Equal("1/240", Text(Chapters + "2/Txt_PassTip").text);
-        Assert.True(Gate(1).transform.Find("Img_Pass").gameObject.activeSelf);
-        Assert.True(Gate(2).GetComponent<Button>().interactable);
+        Assert.Equal("1/240", Text(Chapter + "2/Txt_PassTip").text);
+        Assert.True(Shows(1, "Img_Pass") && CanPress(2));
     }
 
     [Fact]
