@@ -158,8 +158,7 @@ public static class PointGameScene
                 Press(GameObject.Find(arg));
                 break;
             case "gate":
-                int gate = int.Parse(arg) - 1;
-                Press(GameObject.Find(GatePages).transform.GetChild(gate / 24).GetChild(gate % 24).gameObject);
+                Press(Gate(int.Parse(arg)));
                 break;
             case "drag":
                 Transform pages = GameObject.Find(GatePages).transform;
@@ -190,6 +189,8 @@ public static class PointGameScene
                 break;
         }
     }
+
+    public static GameObject Gate(int number) => GameObject.Find(GatePages).transform.GetChild((number - 1) / 24).GetChild((number - 1) % 24).gameObject;
 
     private static void Press(GameObject obj)
     {

@@ -74,6 +74,4 @@ public abstract class SceneTest : IDisposable
     protected static GameObject Find(string path) => GameObject.Find(path);
 
     protected static Text Text(string path) => Find(path).GetComponent<Text>();
-
-    protected static GameObject Gate(int number) => Find(PointGameScene.GatePages).transform.GetChild((number - 1) / 24).GetChild((number - 1) % 24).gameObject;
 }

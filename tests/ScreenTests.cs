@@ -9,9 +9,9 @@ public class ScreenTests : SceneTest
     private const string Title = Panel + "Img_Bg/Img_Title/Txt_ZhangJieTip";
     private const string Total = Panel + "Img_Bg/Img_Title/Txt_ToalPassTip";
 
-    private static bool Shows(int gate, string mark) => Gate(gate).transform.Find(mark).gameObject.activeSelf;
+    private static bool Shows(int gate, string mark) => PointGameScene.Gate(gate).transform.Find(mark).gameObject.activeSelf;
 
-    private static bool CanPress(int gate) => Gate(gate).GetComponent<Button>().interactable;
+    private static bool CanPress(int gate) => PointGameScene.Gate(gate).GetComponent<Button>().interactable;
 
     private static float PagesX => Find(PointGameScene.GatePages).transform.localPosition.x;
 
@@ -20,7 +20,7 @@ public class ScreenTests : SceneTest
     {
         StartScene();
         Assert.Equal(10, Find(PointGameScene.GatePages).transform.childCount);
-        Assert.Equal("240", Gate(240).transform.Find("Txt_Index").GetComponent<Text>().text);
+        Assert.Equal("240", PointGameScene.Gate(240).transform.Find("Txt_Index").GetComponent<Text>().text);
         Assert.Equal("0/240", Text(Chapter + "6/Txt_PassTip").text);
         Assert.Equal("0/1440", Text(Total).text);
         Assert.Contains("Ad: express full-screen video\nAd: express banner", output.ToString());
@@ -52,7 +52,7 @@ public class ScreenTests : SceneTest
         Frames(0.5f);
         PointGameScene.Command("click " + Chapter + "3");
         Assert.Equal("第三章", Text(Title).text);
-        Assert.Equal(new Color(0f, 0.65f, 0f), Gate(100).GetComponent<Image>().color);
+        Assert.Equal(new Color(0f, 0.65f, 0f), PointGameScene.Gate(100).GetComponent<Image>().color);
         Assert.Equal(1.15f, Find(Chapter + "3").transform.localScale.x);
         Assert.True(Find(Chapter + "3/Img_Flag").activeSelf && !Find(Chapter + "1/Img_Flag").activeSelf);
         Assert.Equal(0f, PagesX);
