@@ -25,9 +25,11 @@ public static class PointGameScene
     public static void Main()
     {
         object frameLock = new object();
+        GameObject tip;
         lock (frameLock)
         {
             Build();
+            tip = GameObject.Find("NetErrorCanvas/Img_Bg");
         }
         new Thread(() =>
         {
@@ -38,7 +40,6 @@ public static class PointGameScene
                 lock (frameLock)
                 {
                     Host.Frame(1f / 60f);
-                    GameObject tip = GameObject.Find("NetErrorCanvas/Img_Bg");
                     if (tip != null && tip.activeSelf != tipShown)
                     {
                         tipShown = tip.activeSelf;
