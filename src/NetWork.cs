@@ -26,7 +26,7 @@ public class NetWork : UnitySingleton<NetWork>
 
     private IEnumerator Get(string url, string headerName, string headerContent, Dictionary<string, string> pargams, EventCallBack<string> getCallBack)
     {
-        UnityWebRequest www = UnityWebRequest.Get(url);
+        using UnityWebRequest www = UnityWebRequest.Get(url);
         //设置header
         if (headerName != null && headerContent != null)
         {
@@ -164,7 +164,7 @@ public class NetWork : UnitySingleton<NetWork>
 
     private IEnumerator GetTexture(string url, EventCallBack<Texture2D> getCallBack)
     {
-        UnityWebRequest uwr = new UnityWebRequest(url);
+        using UnityWebRequest uwr = new UnityWebRequest(url);
         Debug.Log(url);
         DownloadHandlerTexture textureDL = new DownloadHandlerTexture(true);
         uwr.downloadHandler = textureDL;

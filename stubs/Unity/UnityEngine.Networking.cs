@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking;
 
-public class UnityWebRequest
+public class UnityWebRequest : IDisposable
 {
     private static readonly HttpClient client = new HttpClient();
     private readonly HttpRequestMessage message;
@@ -34,6 +34,8 @@ public class UnityWebRequest
         request.message.Content = new FormUrlEncodedContent(formData.fields);
         return request;
     }
+
+    public void Dispose() => message.Dispose();
 
     public void SetRequestHeader(string name, string value) => message.Headers.TryAddWithoutValidation(name, value);
 
