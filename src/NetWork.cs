@@ -15,16 +15,16 @@ public class NetWork : UnitySingleton<NetWork>
     /// <param name="url"></param>
     /// <param name="headerName"></param>
     /// <param name="headerContent"></param>
-    /// <param name="pargams"></param>
+    /// <param name="parameters"></param>
     /// <param name="getCallBack"></param>
-    public void NetGet(string url, string headerName, string headerContent, Dictionary<string, string> pargams, EventCallBack<string> getCallBack)
+    public void NetGet(string url, string headerName, string headerContent, Dictionary<string, string> parameters, EventCallBack<string> getCallBack)
     {
         Debug.Log("Get:" + url.Split('?')[0]);
-        StartCoroutine(Get(url, headerName, headerContent, pargams, getCallBack));
+        StartCoroutine(Get(url, headerName, headerContent, parameters, getCallBack));
     }
 
 
-    private IEnumerator Get(string url, string headerName, string headerContent, Dictionary<string, string> pargams, EventCallBack<string> getCallBack)
+    private IEnumerator Get(string url, string headerName, string headerContent, Dictionary<string, string> parameters, EventCallBack<string> getCallBack)
     {
         using UnityWebRequest www = UnityWebRequest.Get(url);
         //设置header
@@ -44,15 +44,15 @@ public class NetWork : UnitySingleton<NetWork>
         www.SetRequestHeader("timespan", timespan);
         string nonce = System.Guid.NewGuid().ToString();
         www.SetRequestHeader("nonce", nonce);
-        string newPargams = "";
-        if (pargams != null)
+        string joinedParameters = "";
+        if (parameters != null)
         {
-            foreach (var v in pargams)
+            foreach (var v in parameters)
             {
-                newPargams += v.Key + v.Value;
+                joinedParameters += v.Key + v.Value;
             }
         }
-        string signStr = WebURL.PublicKey + timespan + nonce + newPargams + WebURL.PrivateKey;
+        string signStr = WebURL.PublicKey + timespan + nonce + joinedParameters + WebURL.PrivateKey;
         signStr = UserAccountMgr.UserMd5(signStr);
         www.SetRequestHeader("sign", signStr);
 
@@ -70,7 +70,7 @@ public class NetWork : UnitySingleton<NetWork>
         }
     }
 
-    private IEnumerator Post(string url, string headerName, string headerContent, WWWForm w, Dictionary<string, string> pargams, EventCallBack<string> getCallBack)
+    private IEnumerator Post(string url, string headerName, string headerContent, WWWForm w, Dictionary<string, string> parameters, EventCallBack<string> getCallBack)
     {
         UnityWebRequest request = UnityWebRequest.Post(url, w);
         //设置header
@@ -93,15 +93,15 @@ public class NetWork : UnitySingleton<NetWork>
         request.SetRequestHeader("nonce", nonce);
 
 
-        string newPargams = "";
-        if (pargams != null)
+        string joinedParameters = "";
+        if (parameters != null)
         {
-            foreach (var v in pargams)
+            foreach (var v in parameters)
             {
-                newPargams += v.Key + v.Value;
+                joinedParameters += v.Key + v.Value;
             }
         }
-        string signStr = WebURL.PublicKey + timespan + nonce + newPargams + WebURL.PrivateKey;
+        string signStr = WebURL.PublicKey + timespan + nonce + joinedParameters + WebURL.PrivateKey;
         signStr = UserAccountMgr.UserMd5(signStr);
         Debug.Log(signStr);
         request.SetRequestHeader("sign", signStr);
@@ -122,7 +122,7 @@ public class NetWork : UnitySingleton<NetWork>
     /// <summary>
     /// POST
     /// </summary>
-    public void NetPost(string url, string headerName, string headerContent, string[] keys, string[] values, Dictionary<string, string> pargams, EventCallBack<string> getCallBack)
+    public void NetPost(string url, string headerName, string headerContent, string[] keys, string[] values, Dictionary<string, string> parameters, EventCallBack<string> getCallBack)
     {
         Debug.Log("Post:" + url);
         WWWForm w = new WWWForm();
@@ -132,7 +132,7 @@ public class NetWork : UnitySingleton<NetWork>
             {
                 w.AddField(keys[i], values[i]);
             }
-            StartCoroutine(Post(url, headerName, headerContent, w, pargams, getCallBack));
+            StartCoroutine(Post(url, headerName, headerContent, w, parameters, getCallBack));
         }
         else
         {
@@ -140,7 +140,7 @@ public class NetWork : UnitySingleton<NetWork>
         }
     }
 
-    public void NetPost(string url, string headerName, string headerContent, string[] keys, int[] values, Dictionary<string, string> pargams, EventCallBack<string> getCallBack)
+    public void NetPost(string url, string headerName, string headerContent, string[] keys, int[] values, Dictionary<string, string> parameters, EventCallBack<string> getCallBack)
     {
         WWWForm w = new WWWForm();
         if (keys.Length == values.Length)
@@ -149,7 +149,7 @@ public class NetWork : UnitySingleton<NetWork>
             {
                 w.AddField(keys[i], values[i]);
             }
-            StartCoroutine(Post(url, headerName, headerContent, w, pargams, getCallBack));
+            StartCoroutine(Post(url, headerName, headerContent, w, parameters, getCallBack));
         }
         else
         {

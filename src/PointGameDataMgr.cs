@@ -27,8 +27,8 @@ public class PointGameDataMgr : UnitySingleton<PointGameDataMgr>
     public void InitToken()
     {
         string id = SystemInfo.deviceUniqueIdentifier;
-        Dictionary<string, string> pargams = new Dictionary<string, string> { { "userphone", id }, { "password", id } };
-        NetWork.Instance.NetGet(WebURL.GetLocalLoginURL(id, id), null, null, pargams, (data) => { token = data; });
+        Dictionary<string, string> parameters = new Dictionary<string, string> { { "userphone", id }, { "password", id } };
+        NetWork.Instance.NetGet(WebURL.GetLocalLoginURL(id, id), null, null, parameters, (data) => { token = data; });
     }
 
     /// <summary>
@@ -36,7 +36,7 @@ public class PointGameDataMgr : UnitySingleton<PointGameDataMgr>
     /// </summary>
     public void UpdatePassPHBRank(CallBack<int> callBack)
     {
-        Dictionary<string, string> pargams = new Dictionary<string, string> { { "currentPage", "1" }, { "pageSize", "10" }, { "ptype", "0" } };
-        NetWork.Instance.NetGet(WebURL.GetUpdateRankURL(0), WebURL.URLHeader, WebURL.GetHeaderToken(token), pargams, (data) => { callBack(int.Parse(data)); });
+        Dictionary<string, string> parameters = new Dictionary<string, string> { { "currentPage", "1" }, { "pageSize", "10" }, { "ptype", "0" } };
+        NetWork.Instance.NetGet(WebURL.GetUpdateRankURL(0), WebURL.URLHeader, WebURL.GetHeaderToken(token), parameters, (data) => { callBack(int.Parse(data)); });
     }
 }

@@ -58,7 +58,7 @@ public class PointGameUI : MonoBehaviour
 
         //ReturnMainBtn
         btn_returnMainScenes = transform.Find("MainPanel/Btn_ReturnMain").GetComponent<Button>();
-        btn_returnMainScenes.onClick.AddListener(OnReturnMainSceneClcik);
+        btn_returnMainScenes.onClick.AddListener(OnReturnMainSceneClick);
         rect_returnMainScenes = transform.Find("MainPanel/Btn_ReturnMain").GetComponent<RectTransform>();
 
 
@@ -154,7 +154,7 @@ public class PointGameUI : MonoBehaviour
         EventCenter.Broadcast(EventType.OpenPointGameCanvas, index);
     }
 
-    private void OnReturnMainSceneClcik()
+    private void OnReturnMainSceneClick()
     {
         UnitySingleton<AudioMgr>.Instance.PlayAudio(AudioType.NormalButtonClick);
         UnitySingleton<ScenesMgr>.Instance.LoadGame(GameType.MainScene);

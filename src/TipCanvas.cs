@@ -9,7 +9,7 @@ public class TipCanvas : MonoBehaviour
     private void Awake()
     {
         btn_back = transform.Find("TipPanel/Btn_Back").GetComponent<Button>();
-        btn_back.onClick.AddListener(OnBackClcik);
+        btn_back.onClick.AddListener(OnBackClick);
 
         canvas = transform.Find("TipPanel").gameObject;
 
@@ -26,7 +26,7 @@ public class TipCanvas : MonoBehaviour
         canvas.SetActive(true);
     }
 
-    private void OnBackClcik()
+    private void OnBackClick()
     {
         UnitySingleton<AudioMgr>.Instance.PlayAudio(AudioType.NormalButtonClick);
         canvas.SetActive(false);

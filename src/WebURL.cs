@@ -87,9 +87,9 @@ public class WebURL
     //上传对战数据
     public static readonly string SendFightDataURL = DomainName + "api/calctfour/updatePvpUsetInfo";
     //获取对战结果数据
-    public static string GetFightDataURL(string roomid, int difficutyType)
+    public static string GetFightDataURL(string roomid, int difficultyType)
     {
-        return DomainName + "api/calctfour/getPvpResult?roomcode=" + EscapeQueryValue(roomid) + "&difficulty=" + difficutyType;
+        return DomainName + "api/calctfour/getPvpResult?roomcode=" + EscapeQueryValue(roomid) + "&difficulty=" + difficultyType;
     }
     //私藏图片
     public static readonly string PrivateImgURL = DomainName + "headimg/ys.png";
