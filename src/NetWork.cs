@@ -38,9 +38,7 @@ public class NetWork : UnitySingleton<NetWork>
         //设置公钥明文
         www.SetRequestHeader("secretid", WebURL.PublicKey);
         //设置时间戳明文
-        System.DateTime dateTime = System.DateTime.Now;
-        dateTime = dateTime.ToUniversalTime();
-        string timespan = ((dateTime.Ticks - 621355968000000000) / 10000000).ToString();
+        string timespan = ((DateTime.UtcNow.Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
         www.SetRequestHeader("timespan", timespan);
         string nonce = System.Guid.NewGuid().ToString();
         www.SetRequestHeader("nonce", nonce);
@@ -85,9 +83,7 @@ public class NetWork : UnitySingleton<NetWork>
         //设置公钥明文
         request.SetRequestHeader("secretid", WebURL.PublicKey);
         //设置时间戳明文
-        System.DateTime dateTime = System.DateTime.Now;
-        dateTime = dateTime.ToUniversalTime();
-        string timespan = ((dateTime.Ticks - 621355968000000000) / 10000000).ToString();
+        string timespan = ((DateTime.UtcNow.Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
         request.SetRequestHeader("timespan", timespan);
         string nonce = System.Guid.NewGuid().ToString();
         request.SetRequestHeader("nonce", nonce);
@@ -177,9 +173,7 @@ public class NetWork : UnitySingleton<NetWork>
         }
         else
         {
-            Texture2D img = null;
-            img = textureDL.texture;
-            getCallBack.Invoke(img);
+            getCallBack.Invoke(textureDL.texture);
         }
     }
 

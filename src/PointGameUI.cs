@@ -269,7 +269,7 @@ public class PointGameUI : MonoBehaviour
         tweens.Add(rect_zjTitle.DOMoveY(txt_zjTitle_y, ZJEffectTime));
         float a = 0f;
 
-        tweens.Add((DOTween.To(() => a, x => a = x, 1f, ZJEffectTime).SetEase(Ease.Linear).OnUpdate(() => { txt_zjTitle.color = new Color(txt_zjTitle.color.r, txt_zjTitle.color.g, txt_zjTitle.color.b, a); })));
+        tweens.Add(DOTween.To(() => a, x => a = x, 1f, ZJEffectTime).SetEase(Ease.Linear).OnUpdate(() => { txt_zjTitle.color = new Color(txt_zjTitle.color.r, txt_zjTitle.color.g, txt_zjTitle.color.b, a); }));
 
         tweens.Add(rect_viewport.DOLocalMoveX(-235f, ZJEffectTime));
     }
