@@ -82,9 +82,9 @@ public class PointGameUI : MonoBehaviour
 
         for (int i = 0; i < 6; i++)
         {
-            int tmp = i;
+            int zjIndex = i;
             btn_zjSelected[i] = transform.Find("MainPanel/ZJList/Viewport/Content/Btn_ZJ" + (i + 1)).GetComponent<Button>();
-            btn_zjSelected[i].onClick.AddListener(() => { OnZJSelectClick(tmp); });
+            btn_zjSelected[i].onClick.AddListener(() => { OnZJSelectClick(zjIndex); });
             rect_zjSelected[i] = btn_zjSelected[i].gameObject.GetComponent<RectTransform>();
             img_zjSelected[i] = transform.Find("MainPanel/ZJList/Viewport/Content/Btn_ZJ" + (i + 1) + "/Img_Flag").GetComponent<Image>();
             txt_zjPassTip[i] = transform.Find("MainPanel/ZJList/Viewport/Content/Btn_ZJ" + (i + 1) + "/Txt_PassTip").GetComponent<Text>();
@@ -180,29 +180,29 @@ public class PointGameUI : MonoBehaviour
 
     private void PlayReturnButtonEffect()
     {
-        float tmp_X = rect_returnMainScenes.position.x;
+        float origin_X = rect_returnMainScenes.position.x;
         rect_returnMainScenes.position = new Vector3(0f, rect_returnMainScenes.position.y, 0f);
-        rect_returnMainScenes.DOMoveX(tmp_X + 20f, 0.25f).SetEase(Ease.Linear).OnComplete(() =>
+        rect_returnMainScenes.DOMoveX(origin_X + 20f, 0.25f).SetEase(Ease.Linear).OnComplete(() =>
         {
-            rect_returnMainScenes.DOMoveX(tmp_X, 0.25f).SetEase(Ease.Linear);
+            rect_returnMainScenes.DOMoveX(origin_X, 0.25f).SetEase(Ease.Linear);
         });
     }
 
-    private void OnZJSelectClick(int tmp)
+    private void OnZJSelectClick(int zjIndex)
     {
-        PointGameDataMgr.Instance.curZJIndex = tmp + 1;
-        SetZJButtonEffect(tmp);
-        txt_zjTitle.text = str_zj[tmp];
-        txt_zjTitle.color = color_zj[tmp];
-        EventCenter.Broadcast(EventType.ChangeGateItemColor, color_zj[tmp]);
+        PointGameDataMgr.Instance.curZJIndex = zjIndex + 1;
+        SetZJButtonEffect(zjIndex);
+        txt_zjTitle.text = str_zj[zjIndex];
+        txt_zjTitle.color = color_zj[zjIndex];
+        EventCenter.Broadcast(EventType.ChangeGateItemColor, color_zj[zjIndex]);
         selectPageIndex = 0;
         SetSelectedTip();
         parent.transform.localPosition = parent_FirstPos;
         ZJEffectPlay();
-        SetGateButtonType(tmp);
+        SetGateButtonType(zjIndex);
 
-        PointGameDataMgr.Instance.lastSelectedZJ = tmp;
-        PlayerPrefs.SetInt("LastSelectedZJ", tmp);
+        PointGameDataMgr.Instance.lastSelectedZJ = zjIndex;
+        PlayerPrefs.SetInt("LastSelectedZJ", zjIndex);
 
         EventCenter.Broadcast(EventType.GoToNextGuid);
  
@@ -267,9 +267,9 @@ public class PointGameUI : MonoBehaviour
     {
         ZJEffectStop();
         tweens.Add(rect_zjTitle.DOMoveY(txt_zjTitle_y, ZJEffectTime));
-        float a = 0f;
+        float alpha = 0f;
 
-        tweens.Add(DOTween.To(() => a, x => a = x, 1f, ZJEffectTime).SetEase(Ease.Linear).OnUpdate(() => { txt_zjTitle.color = new Color(txt_zjTitle.color.r, txt_zjTitle.color.g, txt_zjTitle.color.b, a); }));
+        tweens.Add(DOTween.To(() => alpha, x => alpha = x, 1f, ZJEffectTime).SetEase(Ease.Linear).OnUpdate(() => { txt_zjTitle.color = new Color(txt_zjTitle.color.r, txt_zjTitle.color.g, txt_zjTitle.color.b, alpha); }));
 
         tweens.Add(rect_viewport.DOLocalMoveX(-235f, ZJEffectTime));
     }
